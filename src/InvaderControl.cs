@@ -1,0 +1,57 @@
+using UnityEngine;
+
+[System.Serializable]
+public class InvaderControl : MonoBehaviour
+{
+	private int idX;
+	
+	private int idY;
+	
+	private int idType;
+	
+	public virtual void SetID(int x, int y, int type)
+	{
+		idX = x;
+		idY = y;
+		idType = type;
+	}
+	
+	public virtual void Setup()
+	{
+		gameObject.layer = LayerMask.NameToLayer("Invader");
+		transform.rotation = Quaternion.identity;
+		((Rigidbody)GetComponent(typeof(Rigidbody))).constraints = (RigidbodyConstraints)(2 | 4 | 8 | 16 | 32 | 64);
+	}
+	
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		if (other.gameObject.CompareTag("Boundary"))
+			InvaderManager.use.ReverseMovement();
+	}
+	
+	public virtual void OnCollisionEnter(Collision other)
+	{
+		if (other.gameObject.CompareTag("Missile"))
+		{
+			// While an invader is falling a hit is never a dud; otherwise dudChance sets the odds.
+			bool a = !InvaderManager.use.invaderFalling;
+			if (a)
+				a = Random.value < InvaderManager.use.dudChance;
+			ExplosionManager.use.Explode((!a ? ExplosionType.Normal : ExplosionType.Dud), transform.position);
+			InvaderManager.use.RemoveInvader(idX, idY, idType, a);
+		}
+		else
+		{
+			// Ground contact counts only once the invader has left the "Invader" layer; collisions
+			// between ranks in formation are ignored.
+			if (gameObject.layer == LayerMask.NameToLayer("Invader"))
+				return;
+			ExplosionManager.use.Explode(ExplosionType.Invader, transform.position);
+			InvaderManager.use.HitGround(idX, idY, idType);
+		}
+	}
+	
+	public virtual void Main()
+	{
+	}
+}
