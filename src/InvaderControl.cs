@@ -37,7 +37,7 @@ public class InvaderControl : MonoBehaviour
 			bool a = !InvaderManager.use.invaderFalling;
 			if (a)
 				a = Random.value < InvaderManager.use.dudChance;
-			ExplosionManager.use.Explode((!a ? ExplosionType.Normal : ExplosionType.Dud), transform.position);
+			ExplosionManager.use.Explode((!a ? ExplosionType.Invader : ExplosionType.Dud), transform.position);
 			InvaderManager.use.RemoveInvader(idX, idY, idType, a);
 		}
 		else
