@@ -321,6 +321,8 @@ public class GameManager : MonoBehaviour
 		{
 			paused = !paused;
 			pauseText.gameObject.SetActive(paused);
+			// Game time stands still while paused.
+			Time.timeScale = paused ? 0 : 1;
 		}
 		// Listener objects act as one-shot signals: an active one is consumed by turning it off
 		// before acting.

@@ -366,6 +366,10 @@ public class InvaderManager : MonoBehaviour
 			speed *= speedup;
 		}
 
+		// The last invader of the wave starts the change to the next one.
+		if (invaderCount == 0)
+			StartCoroutine(GameManager.use.NextLevel());
+
 		// A column leaves the bomb pool once its last invader is gone.
 		if (--columnCount[x] == 0)
 			activeColumns.RemoveAt(activeColumns.IndexOf(x));
