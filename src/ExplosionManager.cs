@@ -41,7 +41,7 @@ public class ExplosionManager : MonoBehaviour {
 			dudExplosionPrefab, 5, lifetime
 		);
 		
-		lifetime = dudExplosionPrefab.GetComponent<ParticleSystem>().startLifetime;
+		lifetime = bombExplosionPrefab.GetComponent<ParticleSystem>().startLifetime;
 		explosionPools[(int)ExplosionType.Bomb] = new ExplosionPool(
 			bombExplosionPrefab, 10, lifetime
 		);

@@ -23,7 +23,7 @@ public class WaveTests : Play
 
 		Run("wait 3");
 		Assert.True(Get<AudioSource>("NextLevelAudio").isPlaying);
-		Assert.False(Run("wait 1", "where Player").Contains(" active"));
+		Assert.DoesNotContain(" active", Run("wait 1", "where Player"));
 		Run("wait 3");
 		Assert.True(wave.All(i => Find(i).activeSelf));
 		Assert.Equal(57.3f - 3, Find("Invaders").transform.position.y, 0.01f);
