@@ -169,7 +169,6 @@ namespace UnityEngine
 		public float volume = 1, pitch = 1;
 		public bool isPlaying;
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 	}
 
 	public class ParticleSystem : Component
