@@ -75,6 +75,8 @@ public class GameManager : MonoBehaviour
 	public virtual System.Collections.IEnumerator Start()
 	{
 		gameOverText.text = string.Empty;
+		// Normal time, whatever the title set or a reload while paused left.
+		Time.timeScale = 1;
 		highScore = PlayerPrefs.GetInt("HighScore", 0);
 		use = this;
 		((InvaderManager)GetComponent(typeof(InvaderManager))).Setup(player.transform);

@@ -65,5 +65,9 @@ public class WaveTests : Play
 		Assert.Equal(1, Time.timeScale);
 		Assert.NotEqual(march, invaders.position);
 		Assert.NotEqual(fall, bomb.position);
+
+		// A reload while paused runs in normal time.
+		Run("press Pause", "wait 0.1", "press Reset", "wait 0.1");
+		Assert.Equal(1, Time.timeScale);
 	}
 }
