@@ -89,11 +89,9 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray())
 			{
 				var camera = go.GetComponent<Camera>();
-				if (camera == null || !camera.enabled || !go.activeInHierarchy) continue;
-				foreach (var c in go.components.ToArray())
-					if (c is MonoBehaviour) Call((MonoBehaviour)c, "OnPreRender", null);
-				foreach (var c in go.components.ToArray())
-					if (c is MonoBehaviour) Call((MonoBehaviour)c, "OnPostRender", null);
+				if (camera == null || !camera.enabled) continue;
+				Send(go, "OnPreRender", null);
+				Send(go, "OnPostRender", null);
 			}
 
 			foreach (var go in destroyed)
