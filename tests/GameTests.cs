@@ -55,10 +55,7 @@ public class GameTests : Play
 		Run("wait 0.5");
 		Assert.Equal(slow * 1.625f, System.Math.Abs(invaders.position.x - x), 0.1f);
 		Assert.Equal(10 + 22 * 20, GameManager.score);
-		bool twoBombs = false;
-		for (int frame = 0; frame < 300 && !twoBombs; frame++)
-			twoBombs = Run("wait 0.02") == "" && InvaderManager.use.bombs.Count(b => b.activeSelf) > 1;
-		Assert.True(twoBombs);
+		Assert.True(WaitFor(() => InvaderManager.use.bombs.Count(b => b.activeSelf) > 1, 6, 0.02f));
 
 		InvaderManager.use.dudChance = 1;
 		var dud = Find("Invader3(Clone)#12");
@@ -189,8 +186,7 @@ public class GameTests : Play
 		var ufo = Find("UFO");
 		Run("wait 16.5");
 		Assert.False(ufo.activeSelf);
-		for (int step = 0; step < 100 && !ufo.activeSelf; step++)
-			Run("wait 0.1");
+		WaitFor(() => ufo.activeSelf, 10, 0.1f);
 		float x = ufo.transform.position.x;
 		Assert.InRange(System.Math.Abs(x), 59, 60);
 		Run("wait 1");
@@ -198,8 +194,7 @@ public class GameTests : Play
 		Run("wait 12");
 		Assert.False(ufo.activeSelf);
 
-		for (int second = 0; second < 31 && !ufo.activeSelf; second++)
-			Run("wait 1");
+		WaitFor(() => ufo.activeSelf, 31, 1);
 		Run("send UFO OnCollisionEnter Missile(Clone)#0", "wait 0.5");
 		Assert.Contains(GameManager.score, new[] { 50, 100, 150, 300 });
 		Assert.Equal(GameManager.score.ToString(), Get<Text>("UFOScore").text);
@@ -209,8 +204,7 @@ public class GameTests : Play
 		Run("wait 1.6");
 		Assert.False(Active("UFOScore") || ufo.activeSelf);
 
-		for (int second = 0; second < 31 && !ufo.activeSelf; second++)
-			Run("wait 1");
+		WaitFor(() => ufo.activeSelf, 31, 1);
 		Assert.True(ufo.GetComponent<Renderer>().enabled);
 		Assert.Equal(1, ufo.GetComponent<AudioSource>().pitch);
 		Assert.Equal(LayerMask.NameToLayer("Invader"), ufo.layer);

@@ -17,6 +17,14 @@ public abstract class Play
 		return output;
 	}
 
+	// Runs frames, a step at a time, until the condition holds or the seconds are up; says whether it held.
+	protected static bool WaitFor(System.Func<bool> condition, float seconds, float step)
+	{
+		for (float waited = 0; waited < seconds && !condition(); waited += step)
+			Run("wait " + step.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return condition();
+	}
+
 	protected static GameObject Find(string name) { return Program.Find(name); }
 	protected static T Get<T>(string name) { return Program.Find(name).GetComponent<T>(); }
 
