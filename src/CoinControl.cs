@@ -59,6 +59,7 @@ public class CoinControl : MonoBehaviour
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Rigidbody>().WakeUp();
 
+        m_pickingUp = false;
         manualControl = false;
     }
 
@@ -78,6 +79,7 @@ public class CoinControl : MonoBehaviour
         while (transform.position.y < pickupTargetHeight1)
         {
             transform.position = new Vector3(transform.position.x, transform.position.y + (Time.deltaTime * pickupSpeed), transform.position.z);
+            yield return null;
         }
 
         Quaternion fromRotation = transform.rotation;

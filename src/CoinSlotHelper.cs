@@ -23,7 +23,7 @@ public class CoinSlotHelper : MonoBehaviour
         Quaternion toRotation = Quaternion.Euler(targetRotation);
         Vector3 startPos = coin.transform.position;
 
-        while (transform.position.y > targetPosition.y)
+        while (coin.transform.position.y > targetPosition.y)
         {
             // t runs from 0 at the entry height to 1 at targetPosition.y, so the coin is square
             // with the slot and centred on it as it reaches the bottom.

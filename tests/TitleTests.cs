@@ -41,7 +41,10 @@ public class TitleTests : Play
 		Assert.Same(coin.pickupSound, coin.GetComponent<AudioSource>().clip);
 		Assert.Same(coin.cursor.closedHand, Get<Image>("Cursor").sprite);
 		Assert.True(body.isKinematic);
-		Assert.Equal(coin.pickupTargetHeight1, coin.transform.position.y, 0.1f);
+		// It rises a step a frame, not all at once.
+		Assert.True(coin.transform.position.y < 1);
+		Run("wait 0.3");
+		Assert.InRange(coin.transform.position.y, 2, coin.pickupTargetHeight1);
 		Run("wait 0.5");
 		Near(coin.cursor.GetWorldPosition(coin.pickupTargetHeight2), coin.transform.position);
 		Assert.True(Quaternion.Angle(Quaternion.Euler(coin.pickupTargetRotation), coin.transform.rotation) < 1);
@@ -68,7 +71,7 @@ public class TitleTests : Play
 		Load("Title");
 		var helper = Get<CoinSlotHelper>("SlotHelper");
 		var coin = Get<CoinControl>("Coin");
-		Run(Screen(helper.targetPosition), "send Coin OnMouseDown", "send SlotHelper OnTriggerEnter Coin", "wait 0.5");
+		Run(Screen(helper.targetPosition), "send Coin OnMouseDown", "send SlotHelper OnTriggerEnter Coin", "wait 1");
 		// Ignored while the coin is being lifted.
 		Assert.Equal(Quaternion.Euler(coin.pickupTargetRotation), coin.transform.rotation);
 
@@ -84,6 +87,17 @@ public class TitleTests : Play
 		Run("wait 0.2");
 		Assert.False(title.insertCoinText.enabled);
 		Assert.StartsWith("level: MainGame", Run("wait 3.4", "show"));
+
+		// A coin let go over the slot before the pickup ends is guided in too.
+		Load("Title");
+		helper = Get<CoinSlotHelper>("SlotHelper");
+		coin = Get<CoinControl>("Coin");
+		Run(Screen(helper.targetPosition), "send Coin OnMouseDown", "wait 0.65", "send Coin OnMouseUp", "send SlotHelper OnTriggerEnter Coin", "wait 0.5");
+		Assert.True(coin.transform.position.y < helper.targetPosition.y);
+		Near(new Vector3(helper.targetPosition.x, coin.transform.position.y, helper.targetPosition.z), coin.transform.position, 0.5f);
+		// Once the coin is through, the slot lets go of it: it can be taken up again.
+		Run("mouse 400 300", "send Coin OnMouseDown", "wait 1");
+		Near(coin.cursor.GetWorldPosition(coin.pickupTargetHeight2), coin.transform.position);
 	}
 
 	[Fact]
