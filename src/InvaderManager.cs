@@ -226,6 +226,8 @@ public class InvaderManager : MonoBehaviour
 		
 		// Cycles through the bomb pool; a bomb still falling can be reused and repositioned.
 		bombIndex = ++bombIndex % bombs.Length;
+		// Another DropBomb can move bombIndex on while this one waits, so it keeps its own bomb.
+		GameObject bomb = bombs[bombIndex];
 	
 		bombs[bombIndex].SetActive(true);
 		bombs[bombIndex].transform.position = invaders[column, row].transform.position - Vector3.up * 3;	
@@ -235,7 +237,7 @@ public class InvaderManager : MonoBehaviour
 		m_bombCount++;
 
 		// m_bombCount stays raised while this bomb is active, so bombCount counts bombs in flight.
-		while (bombs[bombIndex].activeInHierarchy)
+		while (bomb.activeInHierarchy)
 			yield return null;
 
 		m_bombCount--;

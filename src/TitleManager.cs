@@ -57,6 +57,8 @@ public class TitleManager : MonoBehaviour
     {
         while (canStartGame == false)
             yield return null;
+        // A second press or a coin while the title flies away waits here until the level loads.
+        canStartGame = false;
 
         title3D.GetComponent<AudioSource>().Play();
 
