@@ -79,16 +79,16 @@ public class GameManager : MonoBehaviour
 		Time.timeScale = 1;
 		highScore = PlayerPrefs.GetInt("HighScore", 0);
 		use = this;
-		((InvaderManager)GetComponent(typeof(InvaderManager))).Setup(player.transform);
+		GetComponent<InvaderManager>().Setup(player.transform);
 		int a;
 		// Places the left trigger so its inner face sits 2 units past the left playfield edge;
 		// with the default width 61.25 and a collider 4 wide, x = -30.625 - 2 - 2 = -34.625.
-		float x = -(playfieldWidth / 2) - ((BoxCollider)boundaryTriggers[0].GetComponent(typeof(BoxCollider))).size.x / 2 - 2;
+		float x = -(playfieldWidth / 2) - boundaryTriggers[0].GetComponent<BoxCollider>().size.x / 2 - 2;
 		Vector3 y = boundaryTriggers[0].transform.position;
 		y.x = x;
 		boundaryTriggers[0].transform.position = y;
 		// Mirror of the left trigger: inner face 2 units past the right playfield edge.
-		x = playfieldWidth / 2 + ((BoxCollider)boundaryTriggers[1].GetComponent(typeof(BoxCollider))).size.x / 2 + 2;
+		x = playfieldWidth / 2 + boundaryTriggers[1].GetComponent<BoxCollider>().size.x / 2 + 2;
 		y = boundaryTriggers[1].transform.position;
 		y.x = x;
 		boundaryTriggers[1].transform.position = y;
@@ -113,12 +113,12 @@ public class GameManager : MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator InitializeGame()
 	{
-		((BunkerManager)GetComponent(typeof(BunkerManager))).Setup(playfieldWidth);
-		((InvaderManager)GetComponent(typeof(InvaderManager))).SetInvaderContainerPosition(playfieldWidth);
+		GetComponent<BunkerManager>().Setup(playfieldWidth);
+		GetComponent<InvaderManager>().SetInvaderContainerPosition(playfieldWidth);
 		// Waits for the invaders to finish entering before the player and UFO loop start.
-		yield return StartCoroutine(((InvaderManager)GetComponent(typeof(InvaderManager))).StartInvaders(true, 0f));
+		yield return StartCoroutine(GetComponent<InvaderManager>().StartInvaders(true, 0f));
 		StartCoroutine(StartPlayer(1.5f));
-		StartCoroutine(((UFOManager)GetComponent(typeof(UFOManager))).UFOLoop());
+		StartCoroutine(GetComponent<UFOManager>().UFOLoop());
 	}
 	
 	public virtual void InitializeBoundaryTriggers()
@@ -154,7 +154,7 @@ public class GameManager : MonoBehaviour
 		playerExplosion.SetActive(false);
 		player.canMove = true;
 		player.canFire = true;
-		((InvaderManager)GetComponent(typeof(InvaderManager))).invadersCanMove = true;
+		GetComponent<InvaderManager>().invadersCanMove = true;
 		m_playerHalt = false;
 	}
 	
@@ -164,13 +164,13 @@ public class GameManager : MonoBehaviour
 		m_levelInProgress = false;
 		// The level change waits until the player is alive, no invader is falling and no bombs
 		// remain in flight.
-		while (!player.canMove || (((InvaderManager)GetComponent(typeof(InvaderManager))).invaderFalling || ((InvaderManager)GetComponent(typeof(InvaderManager))).bombCount > 0))
+		while (!player.canMove || (GetComponent<InvaderManager>().invaderFalling || GetComponent<InvaderManager>().bombCount > 0))
 			yield return null;
-		((InvaderManager)GetComponent(typeof(InvaderManager))).invadersCanMove = false;
+		GetComponent<InvaderManager>().invadersCanMove = false;
 		player.canFire = false;
 		yield return new WaitForSeconds(1.5f);
 		nextLevelAudio.Play();
-		((InvaderManager)GetComponent(typeof(InvaderManager))).LowerStartHeight();
+		GetComponent<InvaderManager>().LowerStartHeight();
 		float t = 0;
 		float startPos = transform.position.z;
 		while (t < 1f)
@@ -194,9 +194,9 @@ public class GameManager : MonoBehaviour
 				player.canMove = false;
 				player.gameObject.SetActive(false);
 				StartCoroutine(StartPlayer(2.25f));
-				((InvaderManager)GetComponent(typeof(InvaderManager))).SetInvaderContainerPosition(playfieldWidth);
-				StartCoroutine(((InvaderManager)GetComponent(typeof(InvaderManager))).StartInvaders(false, 1f));
-				((BunkerManager)GetComponent(typeof(BunkerManager))).SetBunkers();
+				GetComponent<InvaderManager>().SetInvaderContainerPosition(playfieldWidth);
+				StartCoroutine(GetComponent<InvaderManager>().StartInvaders(false, 1f));
+				GetComponent<BunkerManager>().SetBunkers();
 				// Rebases the scroll so the rest of the movement ends 640 units past where the new
 				// level was placed.
 				startPos -= 640;
@@ -229,7 +229,7 @@ public class GameManager : MonoBehaviour
 		extraLifeAudio.Play();
 		flareImage.gameObject.SetActive(true);
 		// The flare is centred on the newly added icon, which is always the last in the list.
-		SetIconPos((RectTransform)flareImage.GetComponent(typeof(RectTransform)), lifeIcons.Count - 1);
+		SetIconPos(flareImage.GetComponent<RectTransform>(), lifeIcons.Count - 1);
 		float t = 1f;
 		while (t > 0)
 		{
@@ -247,7 +247,7 @@ public class GameManager : MonoBehaviour
 		lifeIcons.Add(Instantiate(extraLifeIcon));
 		int a = lifeIcons.Count - 1;
 		lifeIcons[a].transform.SetParent(canvas, false);
-		SetIconPos((RectTransform)lifeIcons[a].GetComponent(typeof(RectTransform)), a);
+		SetIconPos(lifeIcons[a].GetComponent<RectTransform>(), a);
 	}
 	
 	public virtual void SetIconPos(RectTransform rectTransform, int i)
@@ -263,8 +263,8 @@ public class GameManager : MonoBehaviour
 		m_playerHalt = true;
 		playerExplosion.transform.position = player.transform.position;
 		playerExplosion.SetActive(true);
-		((InvaderManager)GetComponent(typeof(InvaderManager))).invadersCanMove = false;
-		StartCoroutine(((CameraShake)GetComponent(typeof(CameraShake))).Shake());
+		GetComponent<InvaderManager>().invadersCanMove = false;
+		StartCoroutine(GetComponent<CameraShake>().Shake());
 		StartCoroutine(SubtractLife());
 	}
 	
@@ -287,7 +287,7 @@ public class GameManager : MonoBehaviour
 			if (m_levelInProgress)
 			{
 				StartCoroutine(StartPlayer(0));
-				StartCoroutine(((InvaderManager)GetComponent(typeof(InvaderManager))).BombControl(0.5f));
+				StartCoroutine(GetComponent<InvaderManager>().BombControl(0.5f));
 			}
 		}
 	}

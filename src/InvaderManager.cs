@@ -75,14 +75,14 @@ public class InvaderManager : MonoBehaviour
 			rows += invaderInfo[i].rows;
 			// Each invader type gets its own material copy so the shared texture offset animates
 			// every invader of that type at once without touching the asset.
-			invaderMaterials[i] = (Material)Object.Instantiate(invaderInfo[i].material);
+			invaderMaterials[i] = Object.Instantiate(invaderInfo[i].material);
 		}
 
 		invaders = new GameObject[columns, rows];
 
 		// One material shared by all bombs, so AnimateBombs flips every bomb's frame with a single
 		// offset change.
-		sharedBombMaterial = (Material)Object.Instantiate(bombMaterial);
+		sharedBombMaterial = Object.Instantiate(bombMaterial);
 		for (var i = 0; i < bombs.Length; i++)
 			bombs[i].GetComponent<Renderer>().sharedMaterial = sharedBombMaterial;
 
@@ -93,7 +93,7 @@ public class InvaderManager : MonoBehaviour
 		{
 			for (int x = 0; x < columns; x++)
 			{
-				invaders[x, y] = (GameObject)Object.Instantiate(invaderInfo[invaderIndex].prefab);
+				invaders[x, y] = Object.Instantiate(invaderInfo[invaderIndex].prefab);
 				invaders[x, y].GetComponent<InvaderControl>().SetID(x, y, invaderIndex);
 				invaders[x, y].GetComponent<Renderer>().sharedMaterial = invaderMaterials[invaderIndex];
 				invaders[x, y].transform.SetParent(invaderContainer, false);

@@ -20,7 +20,7 @@ public class PlayerControl : MonoBehaviour
 		missiles = new MissileControl[10];
 		for (var i = 0; i < missiles.Length; i++)
 		{
-			missiles[i] = (MissileControl)((GameObject)Object.Instantiate(missile)).GetComponent<MissileControl>();
+			missiles[i] = Object.Instantiate(missile).GetComponent<MissileControl>();
 			missiles[i].Setup(this);
 		}
 		missileIndex = 0;
