@@ -80,22 +80,19 @@ public class GameManager : MonoBehaviour
 		highScore = PlayerPrefs.GetInt("HighScore", 0);
 		use = this;
 		GetComponent<InvaderManager>().Setup(player.transform);
-		int a;
 		// Places the left trigger so its inner face sits 2 units past the left playfield edge;
 		// with the default width 61.25 and a collider 4 wide, x = -30.625 - 2 - 2 = -34.625.
-		float x = -(playfieldWidth / 2) - boundaryTriggers[0].GetComponent<BoxCollider>().size.x / 2 - 2;
-		Vector3 y = boundaryTriggers[0].transform.position;
-		y.x = x;
-		boundaryTriggers[0].transform.position = y;
+		Vector3 position = boundaryTriggers[0].transform.position;
+		position.x = -(playfieldWidth / 2) - boundaryTriggers[0].GetComponent<BoxCollider>().size.x / 2 - 2;
+		boundaryTriggers[0].transform.position = position;
 		// Mirror of the left trigger: inner face 2 units past the right playfield edge.
-		x = playfieldWidth / 2 + boundaryTriggers[1].GetComponent<BoxCollider>().size.x / 2 + 2;
-		y = boundaryTriggers[1].transform.position;
-		y.x = x;
-		boundaryTriggers[1].transform.position = y;
+		position = boundaryTriggers[1].transform.position;
+		position.x = playfieldWidth / 2 + boundaryTriggers[1].GetComponent<BoxCollider>().size.x / 2 + 2;
+		boundaryTriggers[1].transform.position = position;
 		lifeIcons = new System.Collections.Generic.List<GameObject>();
 		// Builds one HUD icon per starting extra life, so the icon count tracks extraLives from
 		// the outset.
-		for (a = 0; a < extraLives; a++)
+		for (int i = 0; i < extraLives; i++)
 			AddLifeIcon();
 		player.SetBoundaries(playfieldWidth);
 		player.gameObject.SetActive(false);
@@ -139,14 +136,9 @@ public class GameManager : MonoBehaviour
 	
 	public virtual System.Collections.IEnumerator StartPlayer(float waitTime)
 	{
-		float x;
-		float a = x = -(playfieldWidth / 2);
-		Vector3 y;
-		Vector3 i = y = player.transform.position;
-		float z;
-		i.x = z = a;
-		Vector3 s;
-		player.transform.position = s = i;
+		Vector3 position = player.transform.position;
+		position.x = -(playfieldWidth / 2);
+		player.transform.position = position;
 		// The player is placed at the left edge before the wait, so it reappears there rather than
 		// where it died.
 		yield return new WaitForSeconds(waitTime);
@@ -176,16 +168,11 @@ public class GameManager : MonoBehaviour
 		while (t < 1f)
 		{
 			t += Time.deltaTime * 0.3f;
-			float y;
+			Vector3 position = transform.position;
 			// Scrolls this object 640 units along z, eased by SmoothStep; at 0.3 per second the
 			// move takes about 3.3 seconds.
-			float a = y = startPos + Mathf.Lerp(0, 640, Mathf.SmoothStep(0, 1f, t));
-			Vector3 z;
-			Vector3 i = z = transform.position;
-			float s;
-			i.z = s = a;
-			Vector3 bv;
-			transform.position = bv = i;
+			position.z = startPos + Mathf.Lerp(0, 640, Mathf.SmoothStep(0, 1f, t));
+			transform.position = position;
 			// Past 40% of the scroll the new level is built once; the guard flag stops this from
 			// repeating on later frames.
 			if (t > 0.4f && !m_didSwitchover)
@@ -245,9 +232,9 @@ public class GameManager : MonoBehaviour
 	public virtual void AddLifeIcon()
 	{
 		lifeIcons.Add(Instantiate(extraLifeIcon));
-		int a = lifeIcons.Count - 1;
-		lifeIcons[a].transform.SetParent(canvas, false);
-		SetIconPos(lifeIcons[a].GetComponent<RectTransform>(), a);
+		int index = lifeIcons.Count - 1;
+		lifeIcons[index].transform.SetParent(canvas, false);
+		SetIconPos(lifeIcons[index].GetComponent<RectTransform>(), index);
 	}
 	
 	public virtual void SetIconPos(RectTransform rectTransform, int i)

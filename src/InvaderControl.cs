@@ -34,11 +34,11 @@ public class InvaderControl : MonoBehaviour
 		if (other.gameObject.CompareTag("Missile"))
 		{
 			// While an invader is falling a hit is never a dud; otherwise dudChance sets the odds.
-			bool a = !InvaderManager.use.invaderFalling;
-			if (a)
-				a = Random.value < InvaderManager.use.dudChance;
-			ExplosionManager.use.Explode((!a ? ExplosionType.Invader : ExplosionType.Dud), transform.position);
-			InvaderManager.use.RemoveInvader(idX, idY, idType, a);
+			bool dud = !InvaderManager.use.invaderFalling;
+			if (dud)
+				dud = Random.value < InvaderManager.use.dudChance;
+			ExplosionManager.use.Explode((!dud ? ExplosionType.Invader : ExplosionType.Dud), transform.position);
+			InvaderManager.use.RemoveInvader(idX, idY, idType, dud);
 		}
 		else
 		{

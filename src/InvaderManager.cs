@@ -88,7 +88,7 @@ public class InvaderManager : MonoBehaviour
 
 		
 		int invaderIndex = 0;
-		int invaderCount = 0;
+		int typeRowCount = 0;
 		for (int y = 0; y < rows; y++)
 		{
 			for (int x = 0; x < columns; x++)
@@ -101,10 +101,10 @@ public class InvaderManager : MonoBehaviour
 			}
 			// Advances to the next invader type once that type's row count is used up; e.g. with
 			// types of 1, 2 and 2 rows, rows 0, 1-2 and 3-4 get types 0, 1 and 2.
-			if (++invaderCount == invaderInfo[invaderIndex].rows)
+			if (++typeRowCount == invaderInfo[invaderIndex].rows)
 			{
 				invaderIndex++;
-				invaderCount = 0;
+				typeRowCount = 0;
 			}
 		}
 
