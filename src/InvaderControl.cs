@@ -20,7 +20,7 @@ public class InvaderControl : MonoBehaviour
 	{
 		gameObject.layer = LayerMask.NameToLayer("Invader");
 		transform.rotation = Quaternion.identity;
-		GetComponent<Rigidbody>().constraints = (RigidbodyConstraints)(2 | 4 | 8 | 16 | 32 | 64);
+		GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeAll;
 	}
 	
 	public virtual void OnTriggerEnter(Collider other)
