@@ -96,7 +96,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public bool CompareTag(string tag) { return gameObject.CompareTag(tag); }
-		public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 
 		internal virtual Component Clone(GameObject owner)
