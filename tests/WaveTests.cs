@@ -51,10 +51,8 @@ public class WaveTests : Play
 		Run("wait 1");
 		var invaders = Find("Invaders").transform;
 		var bomb = InvaderManager.use.bombs.First(b => b.activeSelf).transform;
-		Vector3 march = invaders.position, fall = bomb.position;
 		Run("press Pause", "wait 0.02");
-		march = invaders.position;
-		fall = bomb.position;
+		Vector3 march = invaders.position, fall = bomb.position;
 		Run("wait 5");
 		Assert.True(Find("Paused").activeSelf);
 		Assert.Equal(march, invaders.position);
